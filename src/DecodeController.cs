@@ -100,13 +100,13 @@ public class DecodeController : MonoBehaviour {
 	}
 	
 	public void CombinationCompleted() {
-		// Counts the queue before the next combination is pulled out of it.
-		gameManager.CheckBacklogState(combinationBacklogList.Count);
 		spotlightCombination = null;
 		spotlightCombination = getSpotLightCombination();
 		if(spotlightCombination != null) {
 			spotlightCombination.GetComponent<CombinationController>().SendSpotlightPosition(spotlightPosition);
 		}
+		// Counts the queue after the next combination has been pulled out of it.
+		gameManager.CheckBacklogState(combinationBacklogList.Count);
 		gameManager.DecodeSignal();
 	}
 	
