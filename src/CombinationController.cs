@@ -57,7 +57,7 @@ public class CombinationController : MonoBehaviour {
 			
 			// Centres the four arrows on the entry: with a spacing of 1.6 the offsets are -2.4,
 			// -0.8, 0.8 and 2.4.
-			GameObject arrowInstance = Instantiate(arrowPrefab, new Vector3(-1.5f * backlogSeparation + transform.position.x + i * backlogSeparation, transform.position.y, 0), new Quaternion(0, 0, 0, 0));
+			GameObject arrowInstance = Instantiate(arrowPrefab, new Vector3(-1.5f * backlogSeparation + transform.position.x + i * backlogSeparation, transform.position.y, 0), Quaternion.identity);
 			arrowInstance.transform.parent = transform;
 			arrowList.Add(arrowInstance);
 			arrowSpriteList.Add(arrowInstance.GetComponent<SpriteRenderer>());

@@ -94,6 +94,7 @@ public class DecodeController : MonoBehaviour {
 				Destroy(combinationBacklogList[i]);
 				combinationBacklogList.RemoveAt (i);
 				UpdateBacklogPositions();
+				gameManager.CheckBacklogState(combinationBacklogList.Count);
 				return;
 			}
 		}

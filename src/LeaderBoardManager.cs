@@ -87,7 +87,7 @@ public class LeaderBoardManager : MonoBehaviour
 			score.score = PlayerPrefs.GetInt("HighScore" + i + "score");
 			score.name = PlayerPrefs.GetString("HighScore" + i + "name");
 			// Rank 1 is placed at y -240, and each further rank goes 40 lower.
-			Text newText = Instantiate(highScoreText, new Vector3(0, -200 - i * 40, 0), new Quaternion(0, 0, 0, 0));
+			Text newText = Instantiate(highScoreText, new Vector3(0, -200 - i * 40, 0), Quaternion.identity);
 			newText.transform.SetParent(parent.transform, false);
 			newText.text = score.name + ": " + score.score;
 		}

@@ -4,7 +4,7 @@ public class PressAnyKey : MonoBehaviour
 {
 	public GameObject MenuPanel;
 
-	void FixedUpdate() 
+	void Update() 
 	{
 		if (Input.anyKeyDown) 
 		{

@@ -79,6 +79,7 @@ public class WaveController : MonoBehaviour
         else if (!markedForDestroy)
         {
             gameManager.LoseSignal();
+            edgeCollider.enabled = false;
             markedForDestroy = true;
             Invoke("DestroyThis", 1f);
         }

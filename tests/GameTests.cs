@@ -346,6 +346,20 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
+	public void ClearingErrorBackToLimitLiftsAlert()
+	{
+		Play();
+		Miss(1);
+		Run("wait 3.5");
+		Catch(6);
+		Assert.Equal(0.3f, Alert);
+		Run("wait 2.5");
+		Assert.Equal(0, Alert);
+		Run("wait 3");
+		Assert.NotNull(Find("Decoder"));
+	}
+
+	[Fact]
 	public void PlayAgainSavesScoreAndRestarts()
 	{
 		Play();
