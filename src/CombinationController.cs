@@ -120,7 +120,7 @@ public class CombinationController : MonoBehaviour {
 			Color arrowColor = arrowSpriteList[i].color;
 			// Fades from alpha 1 at slot 0 to 0.2 at slot maxBacklog. With maxBacklog 5, slot 2
 			// gets 1 - 0.8 * 0.4 = 0.68.
-			arrowColor.a = 1 - 0.8f * ((float)id / (float)gameManager.decodeManager.maxBacklog);
+			arrowColor.a = 1 - 0.8f * ((float)id / gameManager.decodeManager.maxBacklog);
 			arrowSpriteList[i].color = arrowColor;
 		}
 		

@@ -7,7 +7,7 @@ public class PlayMovie : MonoBehaviour
 	public MovieTexture movie;
 	
 	void Start() {
-		GetComponent<RawImage>().texture = movie as MovieTexture;
+		GetComponent<RawImage>().texture = movie;
 		movie.Play();
 	}
 

@@ -9,7 +9,7 @@ public class TextoParpadeo : MonoBehaviour {
 	private bool estaParpadeando = true;
 	// Use this for initialization
 	void Start () {
-		textoParpadeante = GetComponent<Text>() as Text;
+		textoParpadeante = GetComponent<Text>();
 		StartCoroutine (Parpadeo ());
 	}
 
