@@ -60,14 +60,12 @@ public class ReceptorController : MonoBehaviour {
 	/// <summary>
 	/// The angle is ignored and the result is always radius, so the path is a circle.
 	/// </summary>
-	public float CalculateMovePath(float Aangle) { //Mathematical equations controlling the movement of the receptor
-		float A =1.0f;
-		return radius * A;
+	public float CalculateMovePath(float pathAngle) { //Mathematical equations controlling the movement of the receptor
+		return radius;
 	}
 	
-	public float CalculateAngle(float Rradius) {
-		float A = 1.0f;
-		return angleRadians * A;
+	public float CalculateAngle(float pathRadius) {
+		return angleRadians;
 	}
 	
 	public void DrawPath() {
