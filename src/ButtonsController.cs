@@ -26,7 +26,7 @@ public class ButtonsController : MonoBehaviour
 		MenuPanel.SetActive(false);
 		// GameObject.Find only finds active objects, so the panel is switched on before the board
 		// looks up its HighScore parent.
-		LeaderBoardManager._instance.ShowLeaderBoard();
+		LeaderBoardManager.Instance.ShowLeaderBoard();
 	}
 
 	public void CreditsButton(){

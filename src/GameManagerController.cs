@@ -108,7 +108,7 @@ public class GameManagerController : MonoBehaviour {
 
 	public void ButtonPlayAgain(){
 		// Saved before the reload, since the score is gone once the scene restarts.
-		LeaderBoardManager._instance.SaveHighScore(PlayerName.GetComponent<Text>().text, score);
+		LeaderBoardManager.Instance.SaveHighScore(PlayerName.GetComponent<Text>().text, score);
 		Time.timeScale = 1;
 		PanelLose.SetActive(false);
 		SceneManager.LoadScene("GameScene");

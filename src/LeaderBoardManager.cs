@@ -12,7 +12,7 @@ public class LeaderBoardManager : MonoBehaviour
 	private static LeaderBoardManager m_instance = null;
 	const int LeaderboardLength = 10;
 
-	public static LeaderBoardManager _instance
+	public static LeaderBoardManager Instance
 	{
 		get
 		{

@@ -160,8 +160,8 @@ public class GameTests : IDisposable
 	[Fact]
 	public void LeaderboardIsShownAndKeptAfterQuit()
 	{
-		LeaderBoardManager._instance.SaveHighScore("Ann", 30);
-		LeaderBoardManager._instance.SaveHighScore("Bob", 50);
+		LeaderBoardManager.Instance.SaveHighScore("Ann", 30);
+		LeaderBoardManager.Instance.SaveHighScore("Bob", 50);
 		Engine.Quit();
 		Scenes.Start(prefs);
 		Run("click HighScoreButton");
@@ -172,7 +172,7 @@ public class GameTests : IDisposable
 	[Fact]
 	public void LeaderboardRanking()
 	{
-		LeaderBoardManager board = LeaderBoardManager._instance;
+		LeaderBoardManager board = LeaderBoardManager.Instance;
 		board.SaveHighScore("zero", 0);
 		Assert.False(PlayerPrefs.HasKey("HighScore1score"));
 		for (int i = 1; i <= 10; i++)
